@@ -1,0 +1,56 @@
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+public class Statistics : MonoBehaviour
+{
+    [Header ("Components")]
+    public Text displayCredits;
+    public Text displayCompleted;
+    public Text displayStyles;
+    
+    void Awake ()
+    {
+        UpdateStatistics();
+    }
+
+    public void UpdateStatistics ()
+    {
+        // Credits
+        displayCredits.text = string.Format("{0}", Saving.data.credits);
+
+        // Completed
+        List<string> temp = new List<string>();
+        foreach (SaveDataPuzzle puzzle in Saving.data.puzzles)
+        {
+            // Counts distinct ids, so duplicate records don't inflate the total.
+            if (!temp.Contains(puzzle.id))
+            {
+                temp.Add(puzzle.id);
+            }
+        }
+        displayCompleted.text = string.Format("{0}", temp.Count);
+
+        // Styles
+        List<string> styles = new List<string>();
+        foreach (string style in Saving.data.unlockedStyles)
+        {
+            if (!styles.Contains(style))
+            {
+                styles.Add(style);
+            }
+        }
+
+        int a, b, p;
+
+        // The five default styles are left out of both counts; the integer division truncates
+        // before rounding, so 7 of 12 gives 58%.
+        a = styles.Count - 5;
+        // If the collection has exactly five items this divides by zero.
+        b = Data.customization.items.Count - 5;
+        p = Mathf.RoundToInt(a * 100 / b);
+        p = Mathf.Clamp(p, 0, 100);
+
+        displayStyles.text = string.Format("{0}%", p);
+    }
+}
