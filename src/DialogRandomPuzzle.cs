@@ -31,6 +31,7 @@ public class DialogRandomPuzzle : MonoBehaviour
 	private void StartGame()
 	{
 		// Game.puzzle has to be set before the scene loads.
+		Game.mode = Mode.Standard;
 		Loading.LoadScene("Game");
 		Jukebox.instance.Stop();
 	}

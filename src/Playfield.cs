@@ -84,7 +84,7 @@ public class Playfield : MonoBehaviour
         }
 
         // Fading Clues setup
-        if (Game.mode == Mode.Main && Saving.data.challengeDecay)
+        if (Game.mode == Mode.Standard && Saving.data.challengeDecay)
         {
             // Fading Clues hides one random clue every 2 seconds, starting 5 seconds after the
             // playfield wakes.

@@ -151,6 +151,11 @@ public class Tutorial : MonoBehaviour
     }
     public void Previous()
     {
-        
+        // Go to previous page; there is none before the first
+        if (page > 0)
+        {
+            page--;
+            UpdateDisplay();
+        }
     }
 }
