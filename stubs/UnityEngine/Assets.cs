@@ -42,7 +42,6 @@ namespace UnityEngine
                 if (File.Exists(file + ".json") && typeof(ScriptableObject).IsAssignableFrom(type))
                 {
                     asset = ScriptableObject.CreateInstance(type);
-                    Add(path, asset);
                     JsonUtility.FromJsonOverwrite(File.ReadAllText(file + ".json"), asset);
                 }
                 else if (File.Exists(file + ".png"))
@@ -104,12 +103,15 @@ namespace UnityEngine
 
         public static void FromJsonOverwrite(string json, object objectToOverwrite) => Fill(JsonNode.Parse(json).AsObject(), objectToOverwrite);
 
-        static IEnumerable<FieldInfo> Fields(Type type) =>
+        /// <summary>
+        /// The fields that Unity serializes, and that Instantiate copies too.
+        /// </summary>
+        internal static IEnumerable<FieldInfo> SerializedFields(Type type) =>
             type.GetFields(BindingFlags.Instance | BindingFlags.Public).Where(f => !f.IsNotSerialized && !f.IsInitOnly);
 
         static void Fill(JsonObject json, object obj)
         {
-            foreach (FieldInfo f in Fields(obj.GetType()))
+            foreach (FieldInfo f in SerializedFields(obj.GetType()))
             {
                 if (json.TryGetPropertyValue(f.Name, out JsonNode node)) f.SetValue(obj, Read(node, f.FieldType));
             }
@@ -154,7 +156,7 @@ namespace UnityEngine
                     return array;
             }
             JsonObject json = new JsonObject();
-            foreach (FieldInfo f in Fields(value.GetType())) json[f.Name] = Write(f.GetValue(value));
+            foreach (FieldInfo f in SerializedFields(value.GetType())) json[f.Name] = Write(f.GetValue(value));
             return json;
         }
     }

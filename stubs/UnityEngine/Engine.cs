@@ -18,7 +18,7 @@ namespace UnityEngine
         internal static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
         static readonly List<Timer> timers = new List<Timer>();
         static readonly List<(Object target, float due)> doomed = new List<(Object, float)>();
-        static readonly Dictionary<(System.Type, string), MethodInfo[]> methods = new Dictionary<(System.Type, string), MethodInfo[]>();
+        static readonly Dictionary<(System.Type, string, bool), MethodInfo[]> methods = new Dictionary<(System.Type, string, bool), MethodInfo[]>();
         static bool building, booted;
         internal static string sceneToLoad;
 
@@ -212,7 +212,7 @@ namespace UnityEngine
         internal static bool Send(Object target, string method, object value = null)
         {
             System.Type type = target.GetType();
-            if (!methods.TryGetValue((type, method), out MethodInfo[] found))
+            if (!methods.TryGetValue((type, method, value != null), out MethodInfo[] found))
             {
                 List<MethodInfo> list = new List<MethodInfo>();
                 for (System.Type t = type; t != null; t = t.BaseType)
@@ -220,10 +220,11 @@ namespace UnityEngine
                     list.AddRange(t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
                         .Where(m => m.Name == method && m.GetParameters().Length <= 1));
                 }
-                methods[(type, method)] = found = list.ToArray();
+                // With a value, a method that takes it goes before one that takes nothing.
+                found = list.OrderBy(m => (value == null ? 1 : -1) * m.GetParameters().Length).ToArray();
+                methods[(type, method, value != null)] = found;
             }
-            // With a value, a method that takes it goes before one that takes nothing.
-            foreach (MethodInfo m in found.OrderBy(m => (value == null ? 1 : -1) * m.GetParameters().Length))
+            foreach (MethodInfo m in found)
             {
                 ParameterInfo[] p = m.GetParameters();
                 if (p.Length == 1 && !(value == null ? !p[0].ParameterType.IsValueType : p[0].ParameterType.IsInstanceOfType(value))) continue;
@@ -253,10 +254,7 @@ namespace UnityEngine
             foreach (var pair in map)
             {
                 if (!(pair.Key is Component from) || from is Transform) continue;
-                foreach (FieldInfo f in from.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public))
-                {
-                    if (!f.IsNotSerialized && !f.IsInitOnly) f.SetValue(pair.Value, Copy(f.GetValue(from), map));
-                }
+                foreach (FieldInfo f in JsonUtility.SerializedFields(from.GetType())) f.SetValue(pair.Value, Copy(f.GetValue(from), map));
             }
             copy.transform.SetParent(parent);
             return (T)map[original];
@@ -307,10 +305,7 @@ namespace UnityEngine
             System.Type type = value.GetType();
             if (!type.IsClass || (type.Attributes & TypeAttributes.Serializable) == 0 || value is Delegate) return value;
             object copy = Activator.CreateInstance(type, true);
-            foreach (FieldInfo f in type.GetFields(BindingFlags.Instance | BindingFlags.Public))
-            {
-                if (!f.IsNotSerialized) f.SetValue(copy, Copy(f.GetValue(value), map));
-            }
+            foreach (FieldInfo f in JsonUtility.SerializedFields(type)) f.SetValue(copy, Copy(f.GetValue(value), map));
             return copy;
         }
     }
