@@ -15,28 +15,7 @@ public class DialogChallenges : MonoBehaviour
 		
 		foreach(PanelOption option in options)
 		{
-			switch(option.name)
-			{
-				case "bomb":
-					option.Set(Saving.data.challengeBomb ? 1 : 0);
-					break;
-					
-				case "mining":
-					option.Set(Saving.data.challengeMining ? 1 : 0);
-					break;
-					
-				case "mirror":
-					option.Set(Saving.data.challengeMirror ? 1 : 0);
-					break;
-					
-				case "decay":
-					option.Set(Saving.data.challengeDecay ? 1 : 0);
-					break;
-					
-				case "mark":
-					option.Set(Saving.data.challengeMark ? 1 : 0);
-					break;
-			}
+			option.Set(Challenge(option.name) ? 1 : 0);
 		}
 	}
 	
@@ -44,31 +23,36 @@ public class DialogChallenges : MonoBehaviour
 	{
 		foreach(PanelOption option in options)
 		{
-			switch(option.name)
-			{
-				case "bomb":
-					Saving.data.challengeBomb = option.Get() == 1;
-					break;
-					
-				case "mining":
-					Saving.data.challengeMining = option.Get() == 1;
-					break;
-					
-				case "mirror":
-					Saving.data.challengeMirror = option.Get() == 1;
-					break;
-					
-				case "decay":
-					Saving.data.challengeDecay = option.Get() == 1;
-					break;
-					
-				case "mark":
-					Saving.data.challengeMark = option.Get() == 1;
-					break;
-			}
+			Challenge(option.name) = option.Get() == 1;
 		}
 		
 		Saving.Save();
 		Dialog.Hide("challenges");
+	}
+	
+	/// <summary>
+	/// The saved challenge that the option of that name shows.
+	/// </summary>
+	private ref bool Challenge(string _name)
+	{
+		switch(_name)
+		{
+			case "bomb":
+				return ref Saving.data.challengeBomb;
+				
+			case "mining":
+				return ref Saving.data.challengeMining;
+				
+			case "mirror":
+				return ref Saving.data.challengeMirror;
+				
+			case "decay":
+				return ref Saving.data.challengeDecay;
+				
+			case "mark":
+				return ref Saving.data.challengeMark;
+		}
+		
+		throw new System.ArgumentException("No challenge is named " + _name);
 	}
 }
