@@ -92,9 +92,8 @@ public static class Scenes
         panelPuzzle.spriteCompleted = Sprite("slotCompleted");
         puzzles.puzzleTemplate = slot.transform;
 
-        // MenuPuzzles reads the price off the unlock button for every pack, so it stays active.
         puzzles.screenLocked = Node("screenLocked", panel).transform;
-        puzzles.buttonLocked = Button("unlock", panel, puzzles, "UnlockPuzzle");
+        puzzles.buttonLocked = Button("unlock", puzzles.screenLocked, puzzles, "UnlockPuzzle");
         Label("price", puzzles.buttonLocked.transform);
         Button("back", panel, _menu, "MenuBack");
 

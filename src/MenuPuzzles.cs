@@ -198,7 +198,7 @@ public class MenuPuzzles : MonoBehaviour
     public void UpdateUnlockPuzzle ()
     {
         PuzzlePack puzzlePack = Data.packs[packIndex];
-        buttonLocked.GetComponentInChildren<Text> ().text = puzzlePack.price.ToString ();
+        buttonLocked.GetComponentInChildren<Text> (true).text = puzzlePack.price.ToString ();
         // The price button is only enabled when credits cover the price.
         buttonLocked.interactable = puzzlePack.price <= Saving.data.credits;
     }

@@ -79,6 +79,8 @@ public class PanelPuzzle : MonoBehaviour, IPointerEnterHandler, IPointerExitHand
 
     public void SetUnavailable ()
     {
+        displayImage.sprite = spriteDefault;
+        checkmark.SetActive (false);
         thumbnail.gameObject.SetActive (false);
         displayButton.interactable = false;
         displayText.enabled = false;

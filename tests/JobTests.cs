@@ -57,13 +57,14 @@ public class JobTests
             d.played = true;
             d.credits = 250;
             d.puzzles.Add(new SaveDataPuzzle { id = "basics/heart", time = 65 });
+            d.puzzles.Add(new SaveDataPuzzle { id = "basics/fish", time = 80 });
         });
         play.Run("click puzzles");
         Assert.Equal("Basics", play.Text("packTitle"));
         Assert.Equal(14, play.Find("puzzleContainer").transform.childCount);
         Transform solved = play.Find("puzzle#1").transform;
         Assert.True(solved.Find("thumbnail").gameObject.activeSelf);
-        Assert.Equal("02", play.Find("puzzle#2").GetComponentInChildren<Text>().text);
+        Assert.Equal("03", play.Find("puzzle#3").GetComponentInChildren<Text>().text);
 
         play.Run("point puzzle#1");
         Assert.Equal(new[] { "Heart", "5 × 5", "01:05" }, new[] { play.Text("info/title"), play.Text("info/size"), play.Text("info/best/time") });
@@ -72,15 +73,18 @@ public class JobTests
         play.Run("click back", "click puzzles");
         Assert.True(solved.Find("checkmark").gameObject.activeSelf);
         Assert.Equal("01", solved.GetComponentInChildren<Text>().text);
+        Assert.Null(play.Find("unlock"));
 
         play.Run("click previous");
         Assert.Equal("Garden", play.Text("packTitle"));
+        Assert.False(play.Find("puzzle#2").transform.Find("checkmark").gameObject.activeSelf);
         Assert.NotNull(play.Find("screenLocked"));
         Assert.False(play.Get<Button>("puzzle#1").interactable);
         Assert.Equal("200", play.Text("unlock/price"));
         play.Run("click unlock");
         Assert.Equal("50", play.Text("statistics/credits"));
         Assert.True(play.Get<Button>("puzzle#1").interactable);
+        Assert.Null(play.Find("unlock"));
         play.Run("click next");
         Assert.Equal("Basics", play.Text("packTitle"));
 
