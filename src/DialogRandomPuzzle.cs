@@ -32,6 +32,7 @@ public class DialogRandomPuzzle : MonoBehaviour
 	{
 		// Game.puzzle has to be set before the scene loads.
 		Game.mode = Mode.Standard;
+		Game.puzzleID = "random";
 		Loading.LoadScene("Game");
 		Jukebox.instance.Stop();
 	}

@@ -170,13 +170,17 @@ public class JobTests
     [Fact]
     public void ARandomPuzzleOfTheChosenSizeIsPlayedEvenAfterTheTutorial()
     {
-        using Play play = new Play();
+        using Play play = Play.Puzzle(1);
+        play.Run("key Escape", "click pause/menu", "click back");
         Game.mode = Mode.Tutorial;
         play.Run("click random", "click large", "wait 3.2");
         Assert.Equal("Random", Game.puzzle.title);
         Assert.Equal(new Vector2Int(15, 15), Playfield.instance.size);
         Assert.True(Game.playing);
         Assert.Null(UnityEngine.Object.FindObjectOfType<Tutorial>());
+        play.Solve();
+        Assert.NotNull(play.Find("puzzleCompleted"));
+        Assert.DoesNotContain("basics/heart", play.Save);
     }
 
     [Fact]
