@@ -291,8 +291,13 @@ public class DialogOptions : MonoBehaviour
 	private void CheatCredits()
 	{
 		Saving.data.credits += 1000;
-		// Needs a Statistics object in the scene, or this throws.
-		FindObjectOfType<Statistics>().UpdateStatistics();
+		Statistics statistics = FindObjectOfType<Statistics>();
+		
+		if(statistics != null)
+		{
+			statistics.UpdateStatistics();
+		}
+		
 		Saving.Save();
 	}
 	

@@ -160,7 +160,10 @@ public class JobTests
 
         play.Run("click pause", "click canvas/pause/options");
         Assert.NotNull(play.Find("canvas/options"));
-        play.Run("click canvas/options/buttons/close", "click canvas/pause/restart");
+        play.Run("type code rosebud", "click check");
+        Assert.Equal("Don't spend it all at once", play.Text("message/text"));
+        Assert.Contains("\"credits\":1000", play.Save);
+        play.Run("click message/close", "click canvas/options/buttons/close", "click canvas/pause/restart");
         Assert.False(Game.playing);
         Assert.NotNull(play.Find("countdown"));
         play.Run("wait 3.2", "click pause", "click canvas/pause/menu");
