@@ -27,6 +27,9 @@ public static class Scenes
 
     static void Menu()
     {
+        // Steam checks achievements in Menu.Awake, so it wakes first; it is kept, so it is built once.
+        if (UnityEngine.Object.FindObjectOfType<Steam>() == null) Node("steam", null).AddComponent<Steam>();
+
         Transform canvas = Canvas();
         Backdrop(canvas);
 
@@ -36,8 +39,6 @@ public static class Scenes
         jukebox.musicMenu = new[] { AudioClip.Create("menu", 8000 * 120, 1, 8000, false) };
         jukebox.musicGame = new[] { AudioClip.Create("game", 8000 * 120, 1, 8000, false) };
         jukebox.audioMixer = new AudioMixer();
-
-        Node("steam", null).AddComponent<Steam>();
 
         Statistics statistics = Node("statistics", canvas).AddComponent<Statistics>();
         statistics.displayCredits = Label("credits", statistics.transform);
@@ -199,9 +200,9 @@ public static class Scenes
             { "", "Fill the grid so that every row and column matches its numbers." },
             { "displayA", "The numbers beside a row are the runs of filled cells in that row." },
             { "displayB", "The numbers above a column are the runs in that column." },
-            { "fillA", "A run of 5 in a row of 5 fills the whole row." },
-            { "fillB", "This column is one run of 5 too." },
-            { "fillC", "Count the runs and the gaps between them to fill a row." },
+            { "fillA", "The top row's clue is 1: one cell is filled and the rest are crossed out." },
+            { "fillB", "The right column's clue is 1 too: only its middle cell is filled." },
+            { "fillC", "A run of 5 in a row of 5 fills the whole row." },
             { "fillD", "Cells that can't be filled are crossed out." },
             { "fillE", "Every row is worked out the same way." },
             { "fillF", "The last row completes the picture." },

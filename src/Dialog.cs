@@ -36,7 +36,8 @@ public class Dialog : MonoBehaviour
         Transform message = FindObjectOfType<Dialog>().transform.Find("message");
         Text text = message.GetComponentInChildren<Text>();
         text.text = _text;
-        ColorUtility.TryParseHtmlString(_color, out text.color);
+        ColorUtility.TryParseHtmlString(_color, out Color color);
+        text.color = color;
 
         message.GetComponentInChildren<Button>().onClick.AddListener(() => Hide("message"));
     }

@@ -18,12 +18,16 @@ public class JobTests
     public void StartCreatesThenReadsTheSaveAppliesItAndOpensTheMenu()
     {
         Screen.fullScreenMode = FullScreenMode.FullScreenWindow;
-        using Play play = new Play(d => d.settingDisplay = 1);
+        using Play play = new Play(d =>
+        {
+            d.settingDisplay = 1;
+            for (int i = 0; i < 100; i++) d.puzzles.Add(new SaveDataPuzzle { id = "pack/" + i });
+        });
         Assert.Contains("\"settingDisplay\":1", play.Save);
         Assert.Equal(FullScreenMode.Windowed, Screen.fullScreenMode);
         Assert.Equal("v1.0.0", play.Text("version"));
         Assert.NotNull(play.Find("panelMain"));
-        Assert.True(Steam.active);
+        Assert.True(Steam.active && new Achievement("COMPLETE_100").State);
         play.Run("wait 2.5");
         AudioSource music = play.Get<AudioSource>("jukebox");
         Assert.True(music.isPlaying);

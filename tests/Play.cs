@@ -44,6 +44,7 @@ public class Play : IDisposable
         Game.lastMenuPanel = null;
         Game.puzzle = null;
         Game.mode = Mode.Standard;
+        Steam.active = false;
         host = new Host(false);
         host.Start(folder);
     }

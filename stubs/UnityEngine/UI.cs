@@ -19,7 +19,7 @@ namespace UnityEngine.UI
 {
     public class Graphic : Behaviour
     {
-        public Color color = Color.white;
+        public Color color { get; set; } = Color.white;
         public bool raycastTarget = true;
         public RectTransform rectTransform => (RectTransform)transform;
     }
