@@ -434,6 +434,8 @@ public class Game : MonoBehaviour
             // Stop the timer first so the time shown in the completion dialog is final.
             stopwatch.Stop();
             playing = false;
+            // A wrong mark that revealed the last cell must not hand play back behind the dialog.
+            CancelInvoke("ResumeGameplay");
 
             // The short delay lets the last pop animation and particles play before the dialog
             // opens.

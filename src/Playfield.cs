@@ -111,7 +111,8 @@ public class Playfield : MonoBehaviour
             }
         }
 
-        Toggle (new Transform[] { tile, sideX, sideY }, true);
+        clues.Clear ();
+        Toggle (new Transform[] { tile, sideX, sideY, divider }, true);
 
         for (int x = 0; x < size.x; x++)
         {
@@ -421,12 +422,14 @@ public class Playfield : MonoBehaviour
     }
 
     /// <summary>
-    /// Copies the puzzle cells into chunks, which are added to and not cleared first, then
-    /// optionally mirrors them before building clues and the grid.
+    /// Copies the puzzle cells into chunks, emptied first along with the marks, then optionally
+    /// mirrors them before building clues and the grid.
     /// </summary>
     public void Load (Puzzle _puzzle)
     {
         size = _puzzle.size;
+        chunks.Clear ();
+        chunksCompleted.Clear ();
 
         foreach (PuzzleChunk chunk in _puzzle.data)
         {

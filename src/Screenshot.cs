@@ -6,9 +6,8 @@ public class Screenshot : MonoBehaviour
     {
         if (Input.GetKeyDown(KeyCode.F12))
         {
-            // The name has a random number from 0 to 999, so an earlier screenshot can be
-            // overwritten.
-            ScreenCapture.CaptureScreenshot(string.Format("screenshot{0}.png", Random.Range(0, 1000)));
+            // The clock's ticks name each screenshot apart from the earlier ones.
+            ScreenCapture.CaptureScreenshot(string.Format("screenshot{0}.png", System.DateTime.Now.Ticks));
         }
     }
 }

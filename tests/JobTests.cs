@@ -115,6 +115,11 @@ public class JobTests
         Assert.Equal(new[] { "tile", "cross", "dot" }, new[] { play.Mark("tile-1_0"), play.Mark("tile-0_0"), play.Mark("tile-4_4") });
         Assert.Equal(0.25f, clues[5].color.a);
         Assert.Equal(1f, clues[6].color.a);
+
+        Playfield.instance.Load(Data.packs[0].puzzles[1]);
+        play.Run("wait 0.1");
+        clues = play.Find("container").GetComponentsInChildren<Text>();
+        Assert.Equal("3 1 1 3 5 5 5 5 3 1 4 1 6 10 1 6 4", string.Join(" ", clues.Select(t => t.text)));
     }
 
     [Fact]

@@ -46,7 +46,6 @@ public class RuleTests
             seed++;
         }
         Random.seed = seed;
-        Playfield.instance.chunks.Clear();
         Playfield.instance.Load(Game.puzzle);
         Assert.Equal(Game.puzzle.data.Count, Playfield.instance.chunks.Count);
         foreach (PuzzleChunk c in Game.puzzle.data)
@@ -90,6 +89,16 @@ public class RuleTests
             Assert.Equal("", play.Mark("tile-0_0"));
             Assert.True(Game.playing);
         }
+    }
+
+    [Fact]
+    public void AWrongMarkThatRevealsTheLastCellCompletesThePuzzleAndPlayStaysStopped()
+    {
+        using Play play = Play.Puzzle(1);
+        play.Run(Game.puzzle.data.Skip(1).Select(c => $"drag 0 tile-{c.position.x}_{c.position.y}").ToArray());
+        play.Run("drag 1 tile-1_0", "wait 0.6");
+        Assert.NotNull(play.Find("canvas/puzzleCompleted"));
+        Assert.False(Game.playing);
     }
 
     [Fact]

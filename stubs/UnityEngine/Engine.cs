@@ -237,7 +237,8 @@ namespace UnityEngine
         internal static void Invoke(MonoBehaviour target, string method, float time, float rate) =>
             timers.Add(new Timer { target = target, method = method, due = Time.time + time, rate = rate });
 
-        internal static void CancelInvoke(MonoBehaviour target) => timers.RemoveAll(t => ReferenceEquals(t.target, target));
+        internal static void CancelInvoke(MonoBehaviour target, string method = null) =>
+            timers.RemoveAll(t => ReferenceEquals(t.target, target) && (method == null || t.method == method));
 
         // INSTANTIATE
 
