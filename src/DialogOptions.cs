@@ -13,7 +13,7 @@ public class DialogOptions : MonoBehaviour
 	public GameObject blockColor;
 	public GameObject blockPenalties;
 	
-	private Component[] options;
+	private PanelOption[] options;
 	
 	private void OnEnable()
 	{

@@ -115,7 +115,7 @@ public class DialogPuzzleCompleted : MonoBehaviour
 		
 	private void Fireworks()
 	{
-		GameObject instance = Instantiate(Data.prefabs["fireworks"], transform.parent) as GameObject;
+		GameObject instance = Instantiate(Data.prefabs["fireworks"], transform.parent);
 		Vector2 pos = Vector2.zero;
 		
 		// Random position across the whole screen, centred on the parent's origin.

@@ -28,7 +28,7 @@ public class DialogStyle : MonoBehaviour
 	public GameObject newBackground;
 	public GameObject newPattern;
 	
-	private Component[] options;
+	private PanelOption[] options;
 	
 	private void OnEnable()
 	{
@@ -182,7 +182,7 @@ public class DialogStyle : MonoBehaviour
 		int random = Random.Range(0, Data.customization.lockedStyles.Count);
 		string input = Data.customization.lockedStyles[random];
 		// Entries have the form "Type/name", and only the part before the first slash is used.
-		string[] typeStyle = input.Split("/"[0]);
+		string[] typeStyle = input.Split('/');
 		string type = typeStyle[0];
 		
 		if(type == "Grid" || type == "Tile" || type == "Mark")

@@ -168,10 +168,6 @@ public class Game : MonoBehaviour
                             }
                             else
                             {
-                                // Unused lookup; the projected target tile is found by name in the
-                                // branches that follow.
-                                GameObject current = GameObject.Find("tile-" + position.x + "_" + position.y);
-
                                 // Horizontal lock keeps the start row: e.g. start (2,5), cursor
                                 // (7,6) marks (7,5).
                                 if (direction == new Vector2Int(1, 0))
@@ -993,7 +989,7 @@ public class Game : MonoBehaviour
             displayInstructions.sprite = instructionsFree;
         }
 
-        drawingLine = _lineMode; ;
+        drawingLine = _lineMode;
     }
 
     public void ToggleLineMode()

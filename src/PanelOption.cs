@@ -57,7 +57,7 @@ public class PanelOption : MonoBehaviour
         // Without looping, the arrows are disabled at either end of the list.
         if (disableLoop == true)
         {
-            buttonPrevious.interactable = (index == 0) ? false : true; 
+            buttonPrevious.interactable = index > 0;
             buttonNext.interactable = index < options.Count - 1;
         }
 

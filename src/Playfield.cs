@@ -466,11 +466,6 @@ public class Playfield : MonoBehaviour
     public void Center ()
     {
         Vector2 size = new Vector2(tileSize * this.size.x, tileSize * this.size.y);
-        Vector2 position;
-        // This position value is never used; only containerPosition moves the grid.
-        position.x = -size.x / 2 + tileSize * 2;
-        position.y = size.y / 2 - tileSize * 2;
-
         // Moves the container's top-left by half the grid size so the grid sits centred on its
         // anchor.
         containerPosition = new Vector3(-size.x / 2f, size.y / 2f, 0);

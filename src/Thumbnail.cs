@@ -38,8 +38,8 @@ public class Thumbnail : MonoBehaviour
         GetComponent<RawImage>().texture = texture;
 
         float sizeWide, sizeTall;
-        sizeWide = (float)puzzle.size.x / (float)puzzle.size.y;
-        sizeTall = (float)puzzle.size.y / (float)puzzle.size.x;
+        sizeWide = (float)puzzle.size.x / puzzle.size.y;
+        sizeTall = (float)puzzle.size.y / puzzle.size.x;
 
         transform.localScale = new Vector3(1, 1, 1);
 
