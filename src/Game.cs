@@ -196,14 +196,14 @@ public class Game : MonoBehaviour
                     }
                 }
 
-                Vector3 position_ = result.gameObject.transform.localPosition;
+                Vector3 selectorPosition = result.gameObject.transform.localPosition;
 
                 if (overrideSelector == true)
                 {
-                    position_ = overridePosition;
+                    selectorPosition = overridePosition;
                 }
 
-                Playfield.instance.SelectorPosition(position_);
+                Playfield.instance.SelectorPosition(selectorPosition);
                 Playfield.instance.SelectorToggle(true);
             }
         }
@@ -840,7 +840,7 @@ public class Game : MonoBehaviour
 
     void Reset()
     {
-        // Reset useful varibles.
+        // Reset useful variables.
         playing = false;
         // A fresh Stopwatch each load, so the static timer never carries time over from the last
         // puzzle.

@@ -182,11 +182,11 @@ public class MenuPuzzles : MonoBehaviour
         }
     }
 
-    public void SelectPuzzle (Transform t)
+    public void SelectPuzzle (Transform _slot)
     {
         Helper.ButtonClick ();
 
-        PanelPuzzle panelPuzzle = t.GetComponent<PanelPuzzle> ();
+        PanelPuzzle panelPuzzle = _slot.GetComponent<PanelPuzzle> ();
         Game.mode = Mode.Standard;
         Game.puzzleID = string.Format ("{0}/{1}", panelPuzzle.puzzlePack.name, panelPuzzle.puzzle.name);
         Game.puzzle = panelPuzzle.puzzle;

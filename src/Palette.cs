@@ -18,18 +18,18 @@ public class Palette : MonoBehaviour
     {
         for (int i = 0; i < Colors.colors.Count; i++)
         {
-            GameObject t = Instantiate (template.gameObject, transform);
+            GameObject swatch = Instantiate (template.gameObject, transform);
             // Each swatch is named by its index, so sibling order matches the colour index.
-            t.name = string.Format ("{0}", i);
-            t.GetComponent<Image> ().color = Colors.colors[i];
+            swatch.name = string.Format ("{0}", i);
+            swatch.GetComponent<Image> ().color = Colors.colors[i];
         }
 
         // The template is removed after cloning, so it does not take a sibling index in Select.
         Destroy (template.gameObject);
     }
 
-    public void Select (Transform t)
+    public void Select (Transform _swatch)
     {
-        color = t.GetSiblingIndex ();
+        color = _swatch.GetSiblingIndex ();
     }
 }

@@ -59,8 +59,8 @@ public class PanelPages : MonoBehaviour
         Toggle();
     }
 
-    public void ChangePage(int i)
+    public void ChangePage(int _index)
     {
-        LoadPage(i);
+        LoadPage(_index);
     }
 }

@@ -378,7 +378,7 @@ public class Playfield : MonoBehaviour
             // here.
             if (count != 0) lineData.Add(new LineData(count, completed));
 
-            // If no chunks fount, just return a 0
+            // If no chunks found, just return a 0
             if (lineData.Count == 0) lineData.Add(new LineData(0, true));
 
             _linesList.Add(x, lineData);
@@ -439,7 +439,7 @@ public class Playfield : MonoBehaviour
         //Randomly applying mirroring to the playfield
         if (Saving.data.challengeMirror && Game.mode != Mode.Tutorial)
         {
-            Dictionary<Vector2Int, int> temp = new Dictionary<Vector2Int, int>();
+            Dictionary<Vector2Int, int> mirrored = new Dictionary<Vector2Int, int>();
 
             bool xMirror = Random.value < 0.5;
             bool yMirror = Random.value < 0.5;
@@ -453,10 +453,10 @@ public class Playfield : MonoBehaviour
                 int y = position.y;
                 if (yMirror) y = (size.y - 1) - position.y;
 
-                temp[new Vector2Int(x, y)] = chunks[position];
+                mirrored[new Vector2Int(x, y)] = chunks[position];
             }
             
-            chunks = temp;
+            chunks = mirrored;
         }
 
         CalculateNumbers ();
@@ -565,13 +565,13 @@ public class Playfield : MonoBehaviour
     /// Does nothing unless a game is running; otherwise costs damage, removes the target, then
     /// plays sound and shakes.
     /// </summary>
-    public void Break (Transform t)
+    public void Break (Transform _target)
     {
         if (!Game.playing) return;
 
         FindObjectOfType<Game>().Damage();
 
-        Destroy(t.gameObject);
+        Destroy(_target.gameObject);
 
         Audio.Play("Audio/impactA, Audio/impactB", false, 0.25f);
         Shake ();

@@ -48,13 +48,13 @@ public class SaveState : MonoBehaviour
 
         foreach (Vector2Int position in Playfield.instance.tiles.Keys)
         {
-            Transform t = Playfield.instance.tiles[position];
-            if (t.childCount > 0)
+            Transform tile = Playfield.instance.tiles[position];
+            if (tile.childCount > 0)
             {
                 PuzzleStateChunk chunk = new PuzzleStateChunk();
                 chunk.position = position;
 
-                switch (t.GetChild(0).name)
+                switch (tile.GetChild(0).name)
                 {
                     case "tile":
                         chunk.tile = 1;

@@ -20,16 +20,16 @@ public class Statistics : MonoBehaviour
         displayCredits.text = string.Format("{0}", Saving.data.credits);
 
         // Completed
-        List<string> temp = new List<string>();
+        List<string> ids = new List<string>();
         foreach (SaveDataPuzzle puzzle in Saving.data.puzzles)
         {
             // Counts distinct ids, so duplicate records don't inflate the total.
-            if (!temp.Contains(puzzle.id))
+            if (!ids.Contains(puzzle.id))
             {
-                temp.Add(puzzle.id);
+                ids.Add(puzzle.id);
             }
         }
-        displayCompleted.text = string.Format("{0}", temp.Count);
+        displayCompleted.text = string.Format("{0}", ids.Count);
 
         // Styles
         List<string> styles = new List<string>();
@@ -41,16 +41,16 @@ public class Statistics : MonoBehaviour
             }
         }
 
-        int a, b, p;
+        int unlocked, total, percent;
 
         // The five default styles are left out of both counts; the integer division truncates
         // before rounding, so 7 of 12 gives 58%.
-        a = styles.Count - 5;
+        unlocked = styles.Count - 5;
         // If the collection has exactly five items this divides by zero.
-        b = Data.customization.items.Count - 5;
-        p = Mathf.RoundToInt(a * 100 / b);
-        p = Mathf.Clamp(p, 0, 100);
+        total = Data.customization.items.Count - 5;
+        percent = Mathf.RoundToInt(unlocked * 100 / total);
+        percent = Mathf.Clamp(percent, 0, 100);
 
-        displayStyles.text = string.Format("{0}%", p);
+        displayStyles.text = string.Format("{0}%", percent);
     }
 }

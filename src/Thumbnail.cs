@@ -28,10 +28,10 @@ public class Thumbnail : MonoBehaviour
         texture.SetPixels(data);
         texture.Apply();
 
-        foreach (PuzzleChunk p in puzzle.data)
+        foreach (PuzzleChunk chunk in puzzle.data)
         {
             // Texture rows run bottom-up while puzzle y runs top-down, so y is flipped.
-            texture.SetPixel(p.position.x, texture.height - 1 - p.position.y, Colors.GetColor(p.color));
+            texture.SetPixel(chunk.position.x, texture.height - 1 - chunk.position.y, Colors.GetColor(chunk.color));
         }
 
         texture.Apply();
